@@ -27,13 +27,14 @@ public class SceneLoader : MonoBehaviour
             Instance = this;
         }
 
-        // The coroutine only waits and has no effect after the wait.
+        // The transition canvas goes off once its animation has had time to play.
         StartCoroutine(DisableCanvas());
     }
 
     private IEnumerator DisableCanvas()
     {
         yield return new WaitForSeconds(1.2f);
+        transition.gameObject.SetActive(false);
     }
 
     public void Load(Scenes scene)
@@ -71,6 +72,8 @@ public class SceneLoader : MonoBehaviour
                 return "StartScene";
             case Scenes.Level1:
                 return "Level1";
+            case Scenes.Level2:
+                return "Level2";
             // Every Scenes value needs a case here, or loading it throws.
             default:
                 throw new NotImplementedException($"Scene {scene} does not exist in GetSceneName!");

@@ -38,7 +38,6 @@ namespace Assets.Scripts
             }
             else
             {
-                // The sprite is passed along but is never assigned to AvatarImage.
                 DisplayMessage(e.Message, e.Sprite, e.DisplayTime);
             }
         }
@@ -46,6 +45,7 @@ namespace Assets.Scripts
         public void DisplayMessage(string message, Sprite sprite, float displayTime)
         {
             MessageText.text = message;
+            AvatarImage.sprite = sprite;
             MessagePanel.SetActive(true);
             // A display time of zero or less falls back to MessageDisplayTime.
             displayTimeLeft = (displayTime > 0 ? displayTime : MessageDisplayTime);

@@ -47,13 +47,17 @@ namespace Assets.Scripts
         }
 
         /// <summary>
-        /// Lives are only decremented here, and nothing in this method acts when they reach zero.
+        /// When no life is left the game is over; otherwise a fall reloads from the checkpoint.
         /// </summary>
         private void TakeLife(bool loadFromCheckpoint = false)
         {
             Lives--;
 
-            if (loadFromCheckpoint)
+            if (Lives <= 0)
+            {
+                GameManager.Instance.GameOver();
+            }
+            else if (loadFromCheckpoint)
             {
                 // The position is moved before saving so that the reload puts the player at the
                 // checkpoint.

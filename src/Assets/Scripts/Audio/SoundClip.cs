@@ -35,8 +35,8 @@ namespace Assets.Scripts.Audio {
                     return PlayerPrefs.GetFloat("EffectsVolume", 1);
                 case SoundType.Music:
                     return PlayerPrefs.GetFloat("MusicVolume", 1);
-                // Ambience clips ignore the stored background level and scale only by master and
-                // local volume.
+                case SoundType.Ambience:
+                    return PlayerPrefs.GetFloat("BackgroundVolume", 1);
                 default:
                     return 1;
             }

@@ -2,7 +2,6 @@ using Assets.Scripts;
 using Assets.Scripts.Audio;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Assets.Scripts.Audio {
@@ -98,8 +97,9 @@ namespace Assets.Scripts.Audio {
         /// </summary>
         public void SaveVolumeChange(string volume, float normalizedValue) {
             PlayerPrefs.SetFloat(volume, normalizedValue);
-            SetPlayerVolume();
-            SetAmbiencePlayerVolume();
+            // The players are the surviving instance's: a later copy's sliders call this on the copy.
+            Instance.SetPlayerVolume();
+            Instance.SetAmbiencePlayerVolume();
         }
 
         private void SetPlayer() {

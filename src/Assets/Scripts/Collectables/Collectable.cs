@@ -20,14 +20,14 @@ namespace Assets.Scripts.Collectables
         public SoundClip CollectedSound;
         
         /// <summary>
-        /// This flag is never checked, so re-entering the trigger before the object is destroyed
-        /// awards points again.
+        /// Cleared on the first collect, so re-entering the trigger before the object is destroyed
+        /// awards nothing.
         /// </summary>
         protected bool active = true;
 
         private void OnTriggerEnter2D(Collider2D other)
         {
-            if (other.gameObject.CompareTag("Player"))
+            if (active && other.gameObject.CompareTag("Player"))
             {
                 Collect(other);
             }
@@ -35,6 +35,7 @@ namespace Assets.Scripts.Collectables
 
         private void Collect(Collider2D other)
         {
+            active = false;
             // Points go out through the event, so they only count if some PlayerTracker has
             // subscribed.
             EventManager.Instance.GivePoints(this, new ValueEventArgs<int>(Points));
