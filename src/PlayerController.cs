@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,6 +14,7 @@ public class PlayerController : MonoBehaviour
     public float maxSpeed = 5;
 
     private bool is_on_ground;
+    private readonly HashSet<GameObject> grounds = new HashSet<GameObject>();
     private bool facingRight = true;
 
     public Animator animator;
@@ -72,16 +74,17 @@ public class PlayerController : MonoBehaviour
         if (CollisionIsWithGround(collision))
         {
             is_on_ground = true;
+            grounds.Add(collision.gameObject);
         }
     }
 
     private void OnCollisionExit2D(Collision2D collision)
     {
-        // Contacts that have already separated may be absent when this runs, which decides whether
-        // is_on_ground gets cleared.
-        if (!CollisionIsWithGround(collision))
+        // Contacts that have already separated may be absent when this runs, so the objects entered
+        // as ground tell whether the player is still on one.
+        if (grounds.Remove(collision.gameObject))
         {
-            is_on_ground = false;
+            is_on_ground = grounds.Count > 0;
         }
     }
 

@@ -27,6 +27,10 @@ public class PlayTests : GameTest
         Assert.Equal(0.5f, animator.GetFloat("Speed"));
 
         player.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(null, new Vector2(0, -1)));
+        // Leaving a wall while on the ground keeps the player grounded.
+        var wall = new GameObject("Wall");
+        player.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(wall, new Vector2(1, 0)));
+        player.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(wall));
         Input.Hold("Jump", true);
         Engine.Step();
         Assert.Equal(3, body.velocity.y, 3);
