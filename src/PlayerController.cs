@@ -13,8 +13,8 @@ public class PlayerController : MonoBehaviour
     public float jumpScale = 150;
     public float maxSpeed = 5;
 
-    private bool is_on_ground;
     private readonly HashSet<GameObject> grounds = new HashSet<GameObject>();
+    private bool is_on_ground => grounds.Count > 0;
     private bool facingRight = true;
 
     public Animator animator;
@@ -73,7 +73,6 @@ public class PlayerController : MonoBehaviour
     {
         if (CollisionIsWithGround(collision))
         {
-            is_on_ground = true;
             grounds.Add(collision.gameObject);
         }
     }
@@ -82,10 +81,7 @@ public class PlayerController : MonoBehaviour
     {
         // Contacts that have already separated may be absent when this runs, so the objects entered
         // as ground tell whether the player is still on one.
-        if (grounds.Remove(collision.gameObject))
-        {
-            is_on_ground = grounds.Count > 0;
-        }
+        grounds.Remove(collision.gameObject);
     }
 
     /// <summary>
