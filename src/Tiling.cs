@@ -61,7 +61,7 @@ public class Tiling : MonoBehaviour
     private void MakeSprite(int direction)
     {
         Vector3 spriteTransform = new Vector3(myTransform.position.x + spriteWidth * direction, myTransform.position.y, myTransform.position.z);
-        Transform spriteClone = Instantiate(myTransform, spriteTransform, myTransform.rotation) as Transform;
+        Transform spriteClone = Instantiate(myTransform, spriteTransform, myTransform.rotation);
         if (reverseScale)
         {
             // Mirroring each clone keeps the seams between neighbouring copies matched.
