@@ -40,8 +40,8 @@ namespace Assets.Scripts.Persistence
 
             SaveSystem.Save(saveData);
 
-            // With no SceneIndex stored, index 2 is used.
-            var sceneIndex = PlayerPrefs.GetInt("SceneIndex", 2);
+            // With no SceneIndex stored, the index of Level1 is used.
+            var sceneIndex = PlayerPrefs.GetInt("SceneIndex", (int)Scenes.Level1);
 
             SceneData sceneData = new SceneData();
             // Offsets move the saved spawn point, for example to place the player clear of a gate.
@@ -55,7 +55,7 @@ namespace Assets.Scripts.Persistence
         public void LoadPlayerData()
         {
             var saveData = SaveSystem.Load();
-            var sceneData = SaveSystem.LoadScene(PlayerPrefs.GetInt("SceneIndex", 2));
+            var sceneData = SaveSystem.LoadScene(PlayerPrefs.GetInt("SceneIndex", (int)Scenes.Level1));
 
             if(sceneData != null && sceneData.Position != null)
             {

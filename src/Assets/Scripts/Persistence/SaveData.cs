@@ -154,11 +154,11 @@ namespace Assets.Scripts.Persistence
         }
 
         /// <summary>
-        /// Checks the current SceneIndex, or 2 if none is set, when no index is given.
+        /// Checks the current SceneIndex, or that of Level1 if none is set, when no index is given.
         /// </summary>
         public static bool SceneSaveExists(int? sceneIndex = null)
         {
-            sceneIndex = sceneIndex ?? PlayerPrefs.GetInt("SceneIndex", 2);
+            sceneIndex = sceneIndex ?? PlayerPrefs.GetInt("SceneIndex", (int)Scenes.Level1);
             return File.Exists(GetScenePath(sceneIndex.Value));
         }
 
